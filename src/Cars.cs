@@ -51,13 +51,14 @@ public class Cars : Photon.MonoBehaviour {
             return;
         
         Debug.Log("Dest : " + destPoint);
-        // Randomly targets destPoint or the one after it (rank 0 or 1), then advances by two.
+        // Randomly targets destPoint or the one after it (rank 0 or 1), then advances by two; at the
+        // last waypoint there is none after it, so it targets that waypoint itself.
         int rank = Random.Range(0,2);
         if (rank + destPoint > pointPath.Length - 1)
         {
-            Debug.Log("Point + 1 : " + destPoint);
-            Debug.Log("Position " + pointPath[destPoint + 1].position);
-            agent.destination = pointPath[destPoint + 1].position;
+            Debug.Log("Point : " + destPoint);
+            Debug.Log("Position " + pointPath[destPoint].position);
+            agent.destination = pointPath[destPoint].position;
         }
         else{
             Debug.Log("Point : " + destPoint + "  srand " + rank);
@@ -108,6 +109,10 @@ public class Cars : Photon.MonoBehaviour {
             if (photonView.isMine == true)
             {
                 transform.Find("Camera").gameObject.SetActive(true);
+                // The waiting room has no finish board.
+                PanelScoreFinish = GameObject.Find("Canvas/Finish");
+                if (PanelScoreFinish)
+                    PanelScoreFinish.SetActive(false);
             }
             // The viewID suffix gives each networked car a distinct name, which the ranking uses
             // to skip itself.
@@ -311,7 +316,7 @@ public class Cars : Photon.MonoBehaviour {
 
     void    Update()
     {
-         if (photonView.isMine == true || SoloPlay == true) //is mine
+         if ((photonView.isMine == true || SoloPlay == true) && IsIa == false) //is mine
         {
             // Same km/h estimate as the wheel animation, rounded to a whole number.
             v = 2 * Mathf.PI * cars_w[0].radius * cars_w[0].rpm * 60 / 1000;

@@ -243,7 +243,7 @@ public class NetWorkWaitingRoom : NetworkBehaviour
         // Without a connection, go back before any property or RPC is used.
         if (!PhotonNetwork.connected)
         {
-         Application.LoadLevel("MenuScene");
+         Application.LoadLevel("MenuGame");
           return;
         }
 

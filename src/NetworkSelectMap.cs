@@ -24,14 +24,13 @@ public class NetworkSelectMap : MonoBehaviour
     private int[] FreePlacement = new int[8];            //Place déjà occupée
 
     /// <summary>
-    /// Retries until it finds an unused slot. Range(0, 7) excludes 7, so only slots 0-6 are handed
-    /// out. Eight players would loop forever.
+    /// Retries until it finds an unused slot among the 8.
     /// </summary>
     private int ReturnFreePosition()
     {
         while (true)
         {
-            int PositionNumber = Random.Range(0, 7);
+            int PositionNumber = Random.Range(0, 8);
             if (FreePlacement[PositionNumber] == 0)
             {
                 FreePlacement[PositionNumber] = 1;
