@@ -57,11 +57,11 @@ public class PluginHelperTests
         int stamp = PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds;
         Assert.StartsWith("Time Offset: ", GUI.drawn[0]);
         Assert.InRange(stamp - System.Environment.TickCount - int.Parse(GUI.drawn[0].Substring(13)), -100, 0);
-        Thread.Sleep(30);
+        Thread.Sleep(50);
         Game.Frame();
         Assert.Equal(stamp, PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds);
         Do("gui fetch");
-        Assert.InRange(PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds - stamp, 30, 10000);
+        Assert.InRange(PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds - stamp, 40, 10000);
     }
 
     [Fact]
