@@ -21,7 +21,7 @@ public class Anim_roue : Photon.MonoBehaviour
     #region UNITY
 
     /// <summary>
-    /// Sends this wheel's rotation when owned, reads it otherwise.
+    /// Sends this wheel's rotation when owned, reads and applies it otherwise.
     /// </summary>
     void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
@@ -34,6 +34,7 @@ public class Anim_roue : Photon.MonoBehaviour
         {
             //Network player, receive data
             this.correctPlayerRot = (Quaternion)stream.ReceiveNext();
+            transform.rotation = this.correctPlayerRot;
         }
     }
 

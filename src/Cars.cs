@@ -358,8 +358,9 @@ public class Cars : Photon.MonoBehaviour {
 
     void    LateUpdate()
     {
-        // Update Position
-        if (OtherCar == null)
+        // Update Position; the list is taken again on each ranking tick, so cars spawned later
+        // are ranked too.
+        if (OtherCar == null || UpdatePositionTime % 10 == 0)
             OtherCar = GameObject.FindGameObjectsWithTag("Car");
         if (OtherCar != null && CheckPoint != null)
         {

@@ -72,10 +72,13 @@ public class Frein : MonoBehaviour
         }
         else
         {
-            // Without Space held, brake torque is cleared every frame, including right after the
-            // opposite-direction brake above. That brake therefore only lasts the frame it is set.
-            cars_w[0].brakeTorque = 0; 
-            cars_w[1].brakeTorque = 0;
+            // Without Space held, brake torque is cleared every frame, except while the
+            // opposite-direction brake above holds the wheels.
+            if (!(Input.GetAxis("Vertical") == -1 && v > 0 || Input.GetAxis("Vertical") == 1 && v < 0))
+            {
+                cars_w[0].brakeTorque = 0; 
+                cars_w[1].brakeTorque = 0;
+            }
             // Yellow lights show while reversing or slowing with the axis, and red while the
             // handbrake is held.
             if (Input.GetAxis("Vertical")<0)

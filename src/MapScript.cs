@@ -24,9 +24,8 @@ public class MapScript : MonoBehaviour
             if (i != PositionPlayer)
             {
                 Position = StarterPosition.transform.GetChild(i).gameObject;
-                // The rotation keeps x, y and z but forces w to 0, so spawned cars may not match
-                // the slot's real orientation.
-                CarInstance = Instantiate(Resources.Load(NameCars[(Random.Range(0,NameCars.Length))]), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, 0)) as GameObject;
+                // Each car takes the slot's position and rotation.
+                CarInstance = Instantiate(Resources.Load(NameCars[(Random.Range(0,NameCars.Length))]), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, Position.transform.rotation.w)) as GameObject;
 				// A random suffix of 0-999 makes car names mostly distinct, though duplicates are
 				// possible.
 				CarInstance.name += Random.Range(0, 1000);
@@ -57,7 +56,7 @@ public class MapScript : MonoBehaviour
             Position = StarterPosition.transform.GetChild(NetSet.GetPositionRoom()).gameObject;
             // Online cars go through PhotonNetwork.Instantiate so other players see them, at the
             // slot assigned to this player's room position.
-            CarInstance = PhotonNetwork.Instantiate(NetSet.GetCarsName(), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, 0), 0);
+            CarInstance = PhotonNetwork.Instantiate(NetSet.GetCarsName(), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, Position.transform.rotation.w), 0);
             CarInstance.GetComponent<Cars>().SoloPlay = false;
             CarInstance.GetComponent<Cars>().IsIa = false;
             CarInstance.GetComponent<Cars>().Position = NetSet.GetPositionRoom();
@@ -68,7 +67,7 @@ public class MapScript : MonoBehaviour
             // seven.
             int NumberIndice = Random.Range(0, 8);
             Position = StarterPosition.transform.GetChild(NumberIndice).gameObject;
-            CarInstance = Instantiate(Resources.Load(SoloSet.GetCarsName()), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, 0)) as GameObject;
+            CarInstance = Instantiate(Resources.Load(SoloSet.GetCarsName()), new Vector3(Position.transform.position.x, Position.transform.position.y, Position.transform.position.z), new Quaternion(Position.transform.rotation.x, Position.transform.rotation.y, Position.transform.rotation.z, Position.transform.rotation.w)) as GameObject;
             CarInstance.GetComponent<Cars>().SoloPlay = true;
             CarInstance.GetComponent<Cars>().IsIa = false;
             CarInstance.GetComponent<Cars>().Position = NumberIndice;

@@ -66,17 +66,20 @@ public class NetWorkWaitingRoom : NetworkBehaviour
           // numberId must name an existing slot; child 2 of the card holds the status text.
           GameObject CurrentState = PanelStates.transform.GetChild(numberId).GetChild(0).gameObject;
           hash = PhotonNetwork.player.allProperties;
+          // Every client counts the change, but only the sender stores it as its own State.
           if (NewStates == false)
           {
             PowerCoroutine --;
-            hash["State"] = false;
+            if (numberId == IdRoom)
+              hash["State"] = false;
             CurrentState.GetComponent<Image>().color = new Color32(203, 77, 77, 255);
             CurrentState.transform.GetChild(2).GetComponent<Text>().text = "Not\nReady";
           }
            else
            {
              PowerCoroutine ++;
-             hash["State"] = true;
+             if (numberId == IdRoom)
+               hash["State"] = true;
              CurrentState.GetComponent<Image>().color = new Color32(97, 202, 77, 255);
              CurrentState.transform.GetChild(2).GetComponent<Text>().text = "Ready";
            }
@@ -104,12 +107,16 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 					PanelStates.transform.GetChild((int)hash["IdRoom"]).GetChild(0).gameObject.SetActive(true);
 					CurrentState.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("SkinCars/pic" + hash["Skin"]);
 					CurrentState.transform.GetChild(1).GetComponent<Text>().text = (string)hash["Name"];
-					// Only the ready look is drawn here; a not-ready player keeps the card's
-					// default look.
+					// Both looks are drawn, as the slot may have shown a ready player who left.
 					if ((bool)hash["State"])
 					{
 						CurrentState.GetComponent<Image>().color = new Color32(97, 202, 77, 255);
 						CurrentState.transform.GetChild(2).GetComponent<Text>().text = "Ready";
+					}
+					else
+					{
+						CurrentState.GetComponent<Image>().color = new Color32(203, 77, 77, 255);
+						CurrentState.transform.GetChild(2).GetComponent<Text>().text = "Not\nReady";
 					}
 		          }
           	}
@@ -130,9 +137,8 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 		var h = new ExitGames.Client.Photon.Hashtable();
 		PhotonPlayer[] Players = PhotonNetwork.playerList;
 
-		// By default the newest player takes the last index. The loop overwrites it with the list
-		// position of any other player whose IdRoom differs from that position, and the last such
-		// mismatch wins.
+		// By default the newest player takes the last index. The loop overwrites it with the lowest
+		// list position that no other player holds as its IdRoom.
 		IdRoom = Players.Length - 1;
 		h.Add("State", false);
 		h.Add("Name", "Toto");
@@ -156,6 +162,11 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 
 			for (int i = 0; i < Players.Length; i++)
 			{
+				if (tempIdr < (int)h["IdRoom"] && !System.Array.Exists(Players, p => p.ID != PhotonNetwork.player.ID && (int)p.customProperties["IdRoom"] == tempIdr))
+				{
+					h["IdRoom"] = tempIdr;
+					Debug.Log("Assigne: " + h["IdRoom"]);
+				}
 				if (Players[i].ID == PhotonNetwork.player.ID)
 				{
 					Debug.Log("tour: " + i + ", id player: " + IdRoom);
@@ -164,11 +175,6 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 				else
 				{
 				   	Debug.Log("tour: " + i + ", id player: " + (int)Players[i].customProperties["IdRoom"]);
-					if (tempIdr != (int)Players[i].customProperties["IdRoom"])
-					{
-						h["IdRoom"] = tempIdr;
-						Debug.Log("Assigne: " + h["IdRoom"]);
-					}
 					if (PowerC < (int)Players[i].customProperties["PowerCoroutine"])
 						PowerC = (int)Players[i].customProperties["PowerCoroutine"];
 					if (Ncoroutine < (int)Players[i].customProperties["NumberPlayer"])

@@ -77,7 +77,7 @@ public class NetworkSelectMap : MonoBehaviour
     /// </summary>
     public void StartGeneratePosition()
     {
-        PView.RPC("GeneratePosition", PhotonTargets.All,0, FreePlacement);            //Appel aux random play
+        GeneratePosition(0, FreePlacement);            //Appel aux random play
     }
 
     private void ChangeScreen()
@@ -209,8 +209,8 @@ public class NetworkSelectMap : MonoBehaviour
 
         NetSet.SetLevelName (0, SelectMap);
 
-		// Each client starts the chain with id 0, but only player 0 acts on it, and likewise for
-		// the map draw.
+		// Each client starts the chain with id 0 locally, but only player 0 acts on it, and
+		// likewise for the map draw.
 		StartGeneratePosition ();
         GenerateRandomMap(0, (int)PhotonNetwork.player.customProperties["NumberPlayer"]);
 

@@ -74,7 +74,8 @@ public class ObjectManager : MonoBehaviour
 
         // The shield is found by child index: child 2 of the car's second child.
         shield = transform.GetChild(1).transform.GetChild(2).gameObject;
-        IsIa = this.gameObject.GetComponent<Cars>().IsIa;
+        // Computer cars and other players' cars neither read the keys nor draw the HUD.
+        IsIa = this.gameObject.GetComponent<Cars>().IsIa || !(this.gameObject.GetComponent<Cars>().SoloPlay || this.gameObject.GetComponent<Cars>().photonView.isMine);
     }
 
     void UpdateUI()
@@ -150,7 +151,7 @@ public class ObjectManager : MonoBehaviour
         }
         // A car with no health can no longer fire or buy a shield, although pickups and hits are
         // still handled.
-        if (lives > 0)
+        if (lives > 0 && !IsIa)
         {
             // The else-if chain allows at most one purchase per frame. Price is checked before
             // deduction, so munitions never go negative.

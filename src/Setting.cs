@@ -181,6 +181,9 @@ public class SoloSettings : MonoBehaviour
 	public void ReturnMenu()
 	{
 		Application.LoadLevel("MenuGame");
+		// The car menu brings a fresh BehaviorSolo, so this kept one must go or a stale copy is
+		// found.
+		DestroyObject(this.transform.gameObject);
 	}
 
 	public void MapMenu()
@@ -191,6 +194,7 @@ public class SoloSettings : MonoBehaviour
 	public void CarMenu()
 	{
 		Application.LoadLevel("MenuCarSelectionSolo");
+		DestroyObject(this.transform.gameObject);
 	}
 
 

@@ -15,13 +15,17 @@ public class SettingsMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Disconnect and drop the persisted settings object so the menu starts without it.
+	/// Disconnect and drop the persisted settings object, online or solo, so the menu starts
+	/// without it.
 	/// </summary>
 	public void ReturnMenu()
 	{
 		PhotonNetwork.Disconnect();
 		Application.LoadLevel("MenuGame");
-		Destroy(GameObject.Find("NetworkSettings").gameObject);
+		if (GameObject.Find("NetworkSettings") != null)
+			Destroy(GameObject.Find("NetworkSettings").gameObject);
+		else
+			Destroy(GameObject.Find("BehaviorSolo"));
 	}
 
 	public void LeaveGame()

@@ -3,6 +3,7 @@ using UnityEngine;
 public class Weapon : MonoBehaviour
 {
 	public Transform explosion;
+	private bool exploded;
 
 	public Weapon ()
 	{
@@ -20,6 +21,11 @@ public class Weapon : MonoBehaviour
 
 	public void Explode()
 	{
+		// Both weapons of a contact get the callback before either is destroyed, so each explodes
+		// once.
+		if (exploded)
+			return;
+		exploded = true;
 		Vector3 weaponLocation;
 		weaponLocation = transform.position;
 		// The effect appears half a unit above the weapon.

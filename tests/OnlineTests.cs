@@ -38,10 +38,12 @@ public class OnlineTests
         Assert.Equal("MenuGame", Engine.scene);
         Assert.Null(Find("NetworkSettings"));
         Game.Start(1);
-        PhotonPlayer master = PhotonNetwork.OpenRoom("Other", "WaitingRoom", Rival(0, false));
+        PhotonPlayer master = PhotonNetwork.OpenRoom("Other", "WaitingRoom", Rival(1, false)), second = new PhotonPlayer(5) { customProperties = Rival(2, false) };
+        PhotonNetwork.rooms[0].players.Add(second);
         Do("click MenuGameScript LoadMultiScene", "wait 0.05", "click NetworkSettings JoinRoom", "wait 0.05");
         Assert.Equal("WaitingRoom", Engine.scene);
-        Assert.Equal(new[] { master, PhotonNetwork.player }, PhotonNetwork.playerList);
+        Assert.Equal(new[] { master, second, PhotonNetwork.player }, PhotonNetwork.playerList);
+        Assert.Equal(0, PhotonNetwork.player.customProperties["IdRoom"]);
     }
 
     [Fact]
@@ -56,6 +58,10 @@ public class OnlineTests
         Assert.Equal("Rival Ready picearthcar", Get<Text>("Canvas/PanelStates/Slot0/Card/Name").text + " " + Get<Text>("Canvas/PanelStates/Slot0/Card/State").text + " " + Get<Image>("Canvas/PanelStates/Slot0/Card/Skin").sprite.name);
         Assert.Equal("Toto", Get<Text>("Canvas/PanelStates/Slot1/Card/Name").text);
         Assert.Null(Find("Canvas/PanelStates/Slot1/Empty"));
+        NetWorkWaitingRoom room = Get<NetWorkWaitingRoom>("NetWorkWaitingRoom");
+        room.ChangeStates(0, false);
+        room.ChangeStates(0, true);
+        Assert.Equal(false, mine["State"]);
         Do("click NetWorkWaitingRoom ChangeForReady");
         Assert.Null(Find("Canvas/Ready"));
         Assert.NotNull(Find("Canvas/Unready"));
@@ -69,6 +75,9 @@ public class OnlineTests
         Assert.Null(Find("Canvas/PanelStates/Slot0/Card"));
         Assert.NotNull(Find("Canvas/PanelStates/Slot0/Empty"));
         Assert.Equal(new object[] { 1, 1 }, new[] { mine["NumberPlayer"], mine["PowerCoroutine"] });
+        PhotonNetwork.AddPlayer(Rival(0, false));
+        room.SetNewPlayer(0);
+        Assert.Equal("Not\nReady", Get<Text>("Canvas/PanelStates/Slot0/Card/State").text);
         Do("click NetWorkWaitingRoom ChangeForUnready");
         Assert.NotNull(Find("Canvas/Ready"));
         Assert.Equal((Color)new Color32(203, 77, 77, 255), Get<Image>("Canvas/PanelStates/Slot1/Card").color);
@@ -132,6 +141,7 @@ public class OnlineTests
         Assert.True(Find(car.name + "/Camera").activeSelf);
         Transform slot = Find("StarterPosition").transform.GetChild(Get<NetworkSettings>("NetworkSettings").GetPositionRoom());
         Assert.True(Vector3.Distance(slot.position, car.transform.position) < 0.01f);
+        Assert.Equal(slot.rotation.ToString(), car.transform.rotation.ToString());
         Transform front = Find(car.name + "/Meshes").transform.GetChild(0), rear = Find(car.name + "/Meshes").transform.GetChild(2);
         Quaternion still = rear.rotation;
         Do("hold W", "hold D", "wait 0.1");
@@ -148,6 +158,14 @@ public class OnlineTests
         Assert.Equal(new Vector3(1, 0, 0).ToString(), remote.transform.position.ToString());
         Do("wait 3");
         Assert.True(Vector3.Distance(new Vector3(12, 0, 0), remote.transform.position) < 0.1f);
+        Transform wheel = remote.transform.Find("Meshes").GetChild(2);
+        wheel.GetComponent<PhotonView>().Receive(Quaternion.Euler(40, 90, 0));
+        Assert.Equal(Quaternion.Euler(40, 90, 0).ToString(), wheel.rotation.ToString());
+        Do("tap Alpha1");
+        Assert.Single(Engine.All<Weapon>());
+        remote.GetComponent<Cars>().Turn = 1;
+        Do("wait 0.2");
+        Assert.Equal(2, car.GetComponent<Cars>().Position);
     }
 
     [Fact]

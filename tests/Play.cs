@@ -23,10 +23,18 @@ static class Play
         return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
     }
 
+    /// <summary>Map01's starting grid turned a quarter, so that each car shows whether it takes its slot's rotation.</summary>
+    static void TurnGrid()
+    {
+        System.Action map = Engine.scenes["Map01"];
+        Engine.scenes["Map01"] = () => { map(); Find("StarterPosition").transform.rotation = Quaternion.Euler(0, 90, 0); };
+    }
+
     /// <summary>From "MenuGame" into a solo race on Map01 with the metal car.</summary>
     internal static Cars Solo()
     {
         Game.Start(1);
+        TurnGrid();
         Do("click MenuGameScript LoadSoloScene", "wait 0.05", "click BehaviorSolo MapMenu", "wait 0.05", "click ChoiceMap StartRace", "wait 0.05");
         return Get<Cars>("metalcar(Clone)");
     }
@@ -35,6 +43,7 @@ static class Play
     internal static void Online()
     {
         Game.Start(1);
+        TurnGrid();
         Do("click MenuGameScript LoadMultiScene", "wait 0.05", "click NetworkSettings JoinRoom", "wait 0.05");
     }
 

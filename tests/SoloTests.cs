@@ -53,6 +53,7 @@ public class SoloTests
         Assert.Equal("MenuGame", Engine.scene);
         Do("click MenuGameScript LoadSoloScene", "wait 0.05", "click BehaviorSolo MapMenu", "wait 0.05", "click ChoiceMap ButtonLeft", "click ChoiceMap StartRace", "wait 0.05");
         Assert.Equal("Map02", Engine.scene);
+        Assert.Single(Engine.All<SoloSettings>());
     }
 
     [Fact]
@@ -64,8 +65,10 @@ public class SoloTests
         Assert.Equal(7, computers.Length);
         Assert.True(Find("metalcar(Clone)/Camera").activeSelf);
         Assert.Contains(slots, s => Vector3.Distance(s.position, player.transform.position) < 0.01f);
+        Assert.Equal(slots[0].rotation.ToString(), player.transform.rotation.ToString());
         foreach (Cars computer in computers)
         {
+            Assert.Equal(slots[0].rotation.ToString(), computer.transform.rotation.ToString());
             Assert.Matches("^(metal|water|earth)car\\(Clone\\)", computer.name);
             Assert.InRange(computer.GetComponent<NavMeshAgent>().speed, 12, 15);
             Assert.Contains(slots, s => Vector3.Distance(s.position, computer.transform.position) < 1);
@@ -100,6 +103,7 @@ public class SoloTests
     {
         Cars player = Solo();
         Do("hold W", "wait 1", "release W", "hold S", "wait 0.2");
+        Assert.Equal(500, player.cars_w[0].brakeTorque);
         Assert.Equal(2, Engine.All<Derapage>().Count());
         Assert.Contains(Engine.All<Derapage>(), m => Vector3.Distance(m.transform.position, player.cars_w[2].transform.position) < 0.01f);
         Do("release S", "wait 3.1");
@@ -219,7 +223,7 @@ public class SoloTests
         ObjectManager manager = player.GetComponent<ObjectManager>();
         Do("tap Alpha1");
         Assert.Equal(70, manager.munitions);
-        Assert.Contains(Engine.All<Weapon>(), w => Vector3.Distance(player.transform.position + player.transform.forward * -3.5f, w.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(player.transform.position + player.transform.forward * -3.5f, Engine.All<Weapon>().Single().transform.position) < 0.01f);
         Do("tap Alpha2", "tap Alpha3");
         Assert.Equal(20, manager.munitions);
         Assert.NotNull(Find("missile(Clone)"));
@@ -290,7 +294,7 @@ public class SoloTests
     {
         Cars player = Solo();
         Do("tap Alpha2");
-        Missile missile = Engine.All<Missile>().First(m => Vector3.Distance(m.transform.position, player.transform.position) < 5);
+        Missile missile = Engine.All<Missile>().Single();
         Assert.True(Vector3.Distance(player.transform.forward * 80, missile.GetComponent<Rigidbody>().velocity) < 0.01f);
         Do("wait 1");
         Assert.False(missile);
@@ -320,6 +324,7 @@ public class SoloTests
         Assert.Null(Find("SettingsMenu/MenuPause"));
         Do("click SettingsMenu ReturnMenu", "wait 0.05");
         Assert.Equal("MenuGame", Engine.scene);
+        Assert.Null(Find("BehaviorSolo"));
         Solo();
         Assert.False(Game.Run("click SettingsMenu LeaveGame"));
     }
