@@ -62,10 +62,9 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 	[PunRPC]
 	public void ChangeStates(int numberId, bool NewStates)
 	{
-          var hash = new ExitGames.Client.Photon.Hashtable();
           // numberId must name an existing slot; child 2 of the card holds the status text.
           GameObject CurrentState = PanelStates.transform.GetChild(numberId).GetChild(0).gameObject;
-          hash = PhotonNetwork.player.allProperties;
+          var hash = PhotonNetwork.player.allProperties;
           // Every client counts the change, but only the sender stores it as its own State.
           if (NewStates == false)
           {
@@ -91,11 +90,10 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 	[PunRPC]
 	public void SetNewPlayer(int IdPlayer)
 	{
-          var hash = new ExitGames.Client.Photon.Hashtable();
           PhotonPlayer[] Players = PhotonNetwork.playerList;
           for (int i = 0; i < Players.Length; i++)
           {
-              hash = Players[i].allProperties;
+              var hash = Players[i].allProperties;
 		          // -1 redraws every player; any other value redraws only the slot whose IdRoom
 		          // matches.
 		          if ((IdPlayer == -1)
@@ -220,10 +218,8 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 
 	public void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
 	{
-		var h = new ExitGames.Client.Photon.Hashtable();
-		var Myh = new ExitGames.Client.Photon.Hashtable();
-        h = otherPlayer.allProperties;
-		Myh = PhotonNetwork.player.allProperties;;
+		var h = otherPlayer.allProperties;
+		var Myh = PhotonNetwork.player.allProperties;
 
         // A ready player leaving lowers the ready count, so the countdown slows by one per tick.
         if ((bool)h["State"])
@@ -275,8 +271,7 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 	/// </summary>
 	public override bool OnSerialize(NetworkWriter writer, bool forceAll)
 	{
-		bool test = false;
-		return (test);
+		return false;
 	}
 	
 	public override void OnDeserialize(NetworkReader reader, bool initialState)

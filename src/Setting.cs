@@ -67,8 +67,7 @@ public class NetworkSettings : MonoBehaviour
 	/// </summary>
 	public void SetLevelName(int level, string name)
 	{
-		var hash = new ExitGames.Client.Photon.Hashtable();
-		hash = PhotonNetwork.player.allProperties;
+		var hash = PhotonNetwork.player.allProperties;
 		if (hash.ContainsKey("SelectedMap"))
 			hash["SelectedMap"] = level;
 		else

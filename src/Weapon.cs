@@ -26,8 +26,7 @@ public class Weapon : MonoBehaviour
 		if (exploded)
 			return;
 		exploded = true;
-		Vector3 weaponLocation;
-		weaponLocation = transform.position;
+		Vector3 weaponLocation = transform.position;
 		// The effect appears half a unit above the weapon.
 		weaponLocation += new Vector3(0, 0.5f, 0);
 
