@@ -23,8 +23,8 @@ public class Frein : MonoBehaviour
         freinage = 500;
         // Brake lights are looked up by child index, so the car prefab must keep them as children
         // 0 and 1 of its second child.
-        frein_r = transform.GetChild(1).transform.GetChild(0).gameObject;
-        frein_l = transform.GetChild(1).transform.GetChild(1).gameObject;
+        frein_r = transform.GetChild(1).GetChild(0).gameObject;
+        frein_l = transform.GetChild(1).GetChild(1).gameObject;
         IsIa = this.gameObject.GetComponent<Cars>().IsIa;
     }
 

@@ -172,7 +172,7 @@ public class NetWorkWaitingRoom : NetworkBehaviour
 				}
 				else
 				{
-				   	Debug.Log("tour: " + i + ", id player: " + (int)Players[i].customProperties["IdRoom"]);
+				   	Debug.Log("tour: " + i + ", id player: " + Players[i].customProperties["IdRoom"]);
 					if (PowerC < (int)Players[i].customProperties["PowerCoroutine"])
 						PowerC = (int)Players[i].customProperties["PowerCoroutine"];
 					if (Ncoroutine < (int)Players[i].customProperties["NumberPlayer"])

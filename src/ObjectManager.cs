@@ -73,7 +73,7 @@ public class ObjectManager : MonoBehaviour
         nbrlaps= GameObject.Find("NbrLaps");
 
         // The shield is found by child index: child 2 of the car's second child.
-        shield = transform.GetChild(1).transform.GetChild(2).gameObject;
+        shield = transform.GetChild(1).GetChild(2).gameObject;
         // Computer cars and other players' cars neither read the keys nor draw the HUD.
         IsIa = this.gameObject.GetComponent<Cars>().IsIa || !(this.gameObject.GetComponent<Cars>().SoloPlay || this.gameObject.GetComponent<Cars>().photonView.isMine);
     }
@@ -82,12 +82,12 @@ public class ObjectManager : MonoBehaviour
     {
         if (healthBar != null)
         {
-            healthBar.GetComponent<GUIBarScript>().Value = (float)lives / (float)livesMax;
+            healthBar.GetComponent<GUIBarScript>().Value = (float)lives / livesMax;
         }
 
         if (munitionsBar != null)
         {
-            munitionsBar.GetComponent<GUIBarScript>().Value = (float)munitions / (float)munitionsMax;
+            munitionsBar.GetComponent<GUIBarScript>().Value = (float)munitions / munitionsMax;
         }
 
         if (SpeedNeedle != null)

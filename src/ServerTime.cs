@@ -9,7 +9,7 @@ public class ServerTime : MonoBehaviour
         GUILayout.BeginArea(new Rect(Screen.width/2 -100, 0, 200, 30));
         // Server clock minus local TickCount, both in milliseconds; refreshes each GUI pass.
         GUILayout.Label (String.Format("Time Offset: {0}", PhotonNetwork.networkingPeer.ServerTimeInMilliSeconds - System.Environment.TickCount));
-        if (GUILayout.Button ("fetch", new GUILayoutOption[]{}))
+        if (GUILayout.Button ("fetch"))
         {
             PhotonNetwork.FetchServerTimestamp();
         }

@@ -31,7 +31,7 @@ public class NetworkSettings : MonoBehaviour
 			PhotonNetwork.playerName = "PLayerName";
 		}
 
-		DontDestroyOnLoad(this.transform.gameObject);
+		DontDestroyOnLoad(this.gameObject);
 	}
 
 
@@ -127,7 +127,7 @@ public class NetworkSettings : MonoBehaviour
 		Application.LoadLevel("MenuGame");
 		// This object survives scene loads, so it must be removed here or it stays alive in the
 		// menu.
-		DestroyObject(this.transform.gameObject);
+		DestroyObject(this.gameObject);
 	}
 
 
@@ -174,7 +174,7 @@ public class SoloSettings : MonoBehaviour
 
 	void Start()
 	{
-		DontDestroyOnLoad(this.transform.gameObject);
+		DontDestroyOnLoad(this.gameObject);
 	}
 
 	public void ReturnMenu()
@@ -182,7 +182,7 @@ public class SoloSettings : MonoBehaviour
 		Application.LoadLevel("MenuGame");
 		// The car menu brings a fresh BehaviorSolo, so this kept one must go or a stale copy is
 		// found.
-		DestroyObject(this.transform.gameObject);
+		DestroyObject(this.gameObject);
 	}
 
 	public void MapMenu()
@@ -193,7 +193,7 @@ public class SoloSettings : MonoBehaviour
 	public void CarMenu()
 	{
 		Application.LoadLevel("MenuCarSelectionSolo");
-		DestroyObject(this.transform.gameObject);
+		DestroyObject(this.gameObject);
 	}
 
 

@@ -23,7 +23,7 @@ public class SettingsMenu : MonoBehaviour
 		PhotonNetwork.Disconnect();
 		Application.LoadLevel("MenuGame");
 		if (GameObject.Find("NetworkSettings") != null)
-			Destroy(GameObject.Find("NetworkSettings").gameObject);
+			Destroy(GameObject.Find("NetworkSettings"));
 		else
 			Destroy(GameObject.Find("BehaviorSolo"));
 	}
