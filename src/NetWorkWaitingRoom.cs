@@ -153,41 +153,40 @@ public class NetWorkWaitingRoom : NetworkBehaviour
           	PhotonNetwork.player.SetCustomProperties(h);
 		}
 		else {
-			int PowerC = 0;
-			int Ncoroutine = 0;
-			int indexIdR = 0;
-			int tempIdr = 0;
+			int MaxPowerCoroutine = 0;
+			int MaxNumberPlayer = 0;
+			int IndexLocalPlayer = 0;
+			int CandidateIdRoom = 0;
 
 			for (int i = 0; i < Players.Length; i++)
 			{
-				if (tempIdr < (int)h["IdRoom"] && !System.Array.Exists(Players, p => p.ID != PhotonNetwork.player.ID && (int)p.customProperties["IdRoom"] == tempIdr))
+				if (CandidateIdRoom < (int)h["IdRoom"] && !System.Array.Exists(Players, p => p.ID != PhotonNetwork.player.ID && (int)p.customProperties["IdRoom"] == CandidateIdRoom))
 				{
-					h["IdRoom"] = tempIdr;
+					h["IdRoom"] = CandidateIdRoom;
 					Debug.Log("Assigne: " + h["IdRoom"]);
 				}
 				if (Players[i].ID == PhotonNetwork.player.ID)
 				{
 					Debug.Log("tour: " + i + ", id player: " + IdRoom);
-					indexIdR = i;
+					IndexLocalPlayer = i;
 				}
 				else
 				{
 				   	Debug.Log("tour: " + i + ", id player: " + Players[i].customProperties["IdRoom"]);
-					if (PowerC < (int)Players[i].customProperties["PowerCoroutine"])
-						PowerC = (int)Players[i].customProperties["PowerCoroutine"];
-					if (Ncoroutine < (int)Players[i].customProperties["NumberPlayer"])
-						Ncoroutine = (int)Players[i].customProperties["NumberPlayer"];
+					if (MaxPowerCoroutine < (int)Players[i].customProperties["PowerCoroutine"])
+						MaxPowerCoroutine = (int)Players[i].customProperties["PowerCoroutine"];
+					if (MaxNumberPlayer < (int)Players[i].customProperties["NumberPlayer"])
+						MaxNumberPlayer = (int)Players[i].customProperties["NumberPlayer"];
 				}
-				tempIdr ++;
+				CandidateIdRoom ++;
 			}
 
-			// Ncoroutine is the highest NumberPlayer among the others; with a base of 10 and
-			// Ncoroutine 2, the wait is 20 and NumberPlayer becomes 3.
-			h.Add("WaitStartTime", WaitStartTime + 5 * Ncoroutine);
-			h.Add("PowerCoroutine", PowerC);
-			h.Add("NumberPlayer", Ncoroutine + 1);
-			// indexIdR is the local player's position in the list.
-			Players[indexIdR].SetCustomProperties(h);
+			// MaxNumberPlayer is the highest NumberPlayer among the others; with a base of 10 and
+			// MaxNumberPlayer 2, the wait is 20 and NumberPlayer becomes 3.
+			h.Add("WaitStartTime", WaitStartTime + 5 * MaxNumberPlayer);
+			h.Add("PowerCoroutine", MaxPowerCoroutine);
+			h.Add("NumberPlayer", MaxNumberPlayer + 1);
+			Players[IndexLocalPlayer].SetCustomProperties(h);
 		}
 
 		PowerCoroutine = (int)h["PowerCoroutine"];

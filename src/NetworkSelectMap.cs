@@ -101,10 +101,10 @@ public class NetworkSelectMap : MonoBehaviour
         PhotonPlayer[] PlayerInRoom = PhotonNetwork.playerList;
         for (int i = 0; i < PlayerInRoom.Length; i++)
         {
-            var Maps = Mapping.SpriteElemMap[(int)PlayerInRoom[i].customProperties["SelectedMap"]];
+            var MapSprite = Mapping.SpriteElemMap[(int)PlayerInRoom[i].customProperties["SelectedMap"]];
             var TextMap=Mapping.TextElemMap[(int)PlayerInRoom[i].customProperties["SelectedMap"]];
 
-            ScreenSecond.transform.GetChild(1).GetChild((int)PlayerInRoom[i].customProperties["IdRoom"]).GetChild(1).GetComponent<Image>().sprite = Maps;
+            ScreenSecond.transform.GetChild(1).GetChild((int)PlayerInRoom[i].customProperties["IdRoom"]).GetChild(1).GetComponent<Image>().sprite = MapSprite;
             ScreenSecond.transform.GetChild(1).GetChild((int)PlayerInRoom[i].customProperties["IdRoom"]).GetChild(2).GetComponent<Text>().text = TextMap;
         }
     }
